@@ -1,3 +1,4 @@
+using HVAC.Task.DragDrop;
 using UnityEngine;
 using UnityEngine.Events;
 using System.Linq;

@@ -1,0 +1,10 @@
+namespace DemoScripts
+{
+    public enum FloorEnums
+    {
+        First,
+        Second,
+        Third,
+        Fourth
+    }
+}

@@ -1,0 +1,8 @@
+namespace DemoScripts
+{
+    public enum TimerEnums
+    {
+        local,
+        global
+    }
+}

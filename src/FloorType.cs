@@ -1,0 +1,5 @@
+public enum FloorType
+{
+    Exterior,
+    FirstFloor
+}

@@ -1,0 +1,9 @@
+namespace HVAC.Task
+{
+    public enum TaskState
+    {
+        NotStarted,
+        InProgress,
+        Completed
+    }
+}
