@@ -24,14 +24,19 @@ public static class Host
 
     public static void Run(string sceneName, TextReader input)
     {
-        Scenes.Register();
-        SceneManager.LoadScene(sceneName);
-        Engine.LoadPendingScene();
+        Start(sceneName);
         string line;
         while ((line = input.ReadLine()) != null)
         {
             Execute(line);
         }
+    }
+
+    public static void Start(string sceneName)
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(sceneName);
+        Engine.Step(DefaultDeltaTime);
     }
 
     public static void Execute(string line)
@@ -103,7 +108,7 @@ public static class Host
                 break;
             case "scene":
                 SceneManager.LoadScene(name);
-                Engine.LoadPendingScene();
+                Engine.Step(DefaultDeltaTime);
                 break;
             case "show":
                 Console.WriteLine(Describe(target));

@@ -39,7 +39,14 @@ public class ApiRequestHandler : MonoBehaviour, IApiRequestHandler
             return;
         }
 
-        RequestData requestData = new RequestData(url, jsonToSend, success, error);
+        string json = RemoveNullValues(jsonToSend);
+        if (json == null)
+        {
+            error?.Invoke("Invalid JSON: the body must be a JSON object");
+            return;
+        }
+
+        RequestData requestData = new RequestData(url, json, success, error);
         await PostRequestAsync(requestData);
     }
 
@@ -63,9 +70,9 @@ public class ApiRequestHandler : MonoBehaviour, IApiRequestHandler
         else
         {
             Debug.LogError($"Request failed: {request.error}");
-            // The error callback gets the response body, which can be empty on network failures;
-            // the error message is only logged.
-            requestData.Error?.Invoke(request.downloadHandler.text);
+            // The error callback gets the response body, or the error message when there is no
+            // body, as on network failures.
+            requestData.Error?.Invoke(string.IsNullOrEmpty(request.downloadHandler.text) ? request.error : request.downloadHandler.text);
         }
 
         request.Dispose();

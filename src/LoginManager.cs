@@ -119,8 +119,8 @@ public class LoginManager : MonoBehaviour
         loginPassword.text = "";
         loginForm.SetActive(true);
         registerForm.SetActive(false);
-        regMessageText.text = "Registration Successful!";
         ResetForm();
+        regMessageText.text = "Registration Successful!";
     }
 
     public void RegisterFormOpen()

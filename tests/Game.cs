@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Runs the example host in this process with typed commands and returns what it printed.</summary>
+/// <summary>Drives the example host in this process with typed commands and returns what it printed.</summary>
 public static class Game
 {
     public static readonly string PrefsPath = Path.Combine(Path.GetTempPath(), $"hvac-tests-{Environment.ProcessId}.json");
@@ -16,12 +18,36 @@ public static class Game
 
     public static string Run(string scene, params string[] commands)
     {
+        return Capture(() => Host.Start(scene)) + Do(commands);
+    }
+
+    public static string Do(params string[] commands)
+    {
+        return Capture(() =>
+        {
+            foreach (string command in commands) Host.Execute(command);
+        });
+    }
+
+    /// <summary>The line that `show NAME` prints.</summary>
+    public static string Show(string name)
+    {
+        return Do("show " + name).Split('\n')[1];
+    }
+
+    public static T Find<T>(string name)
+    {
+        return Engine.SceneObjects.First(go => go.name == name).GetComponent<T>();
+    }
+
+    private static string Capture(Action action)
+    {
         var output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
         try
         {
-            Host.Run(scene, new StringReader(string.Join("\n", commands)));
+            action();
         }
         finally
         {
