@@ -27,8 +27,8 @@ public class CoinCollector : MonoBehaviour
     private IEnumerator MoveCoin(RectTransform flyCoin, RectTransform target)
     {
         // The target's screen point is taken once, so a target that moves during the flight is not
-        // followed.
-        Vector3 targetScreenPos = Camera.main.WorldToScreenPoint(target.position);
+        // followed. On the screen-space canvas a UI position already is a screen point.
+        Vector3 targetScreenPos = target.position;
         float time = 0f;
         Vector3 startPos = flyCoin.position;
 

@@ -16,8 +16,11 @@ public static class Game
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", PrefsPath);
     }
 
+    /// <summary>Starts the scene with every control the tests hold let go.</summary>
     public static string Run(string scene, params string[] commands)
     {
+        foreach (string control in new[] { "<Gamepad>/leftStick", "<Keyboard>/leftShift", "<Mouse>/delta", "<Mouse>/rightButton" })
+            UnityEngine.InputSystem.InputSystem.SetControl(control, Vector2.zero);
         return Capture(() => Host.Start(scene)) + Do(commands);
     }
 

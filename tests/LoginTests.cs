@@ -22,8 +22,9 @@ public class LoginTests
 
     private static string LogIn(string email, string password)
     {
+        TMP_Text message = Game.Find<TMP_Text>("LoginMessage");
         Game.Do("type LoginEmail " + email, "type LoginPassword " + password, "click LoginButton");
-        return Game.Find<TMP_Text>("LoginMessage").text;
+        return message.text;
     }
 
     [Fact]
@@ -71,7 +72,7 @@ public class LoginTests
         Register();
 
         Assert.Equal("Login Successful!", LogIn("ann@example.com", "secret"));
-        Assert.Contains("LoginForm: inactive", Game.Show("LoginForm"));
+        Assert.Equal("Training", Engine.SceneName);
     }
 
     [Theory]
