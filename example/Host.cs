@@ -139,7 +139,7 @@ public static class Host
                 case CanvasGroup group: s.Append($" alpha {group.alpha:F2}"); break;
                 case Animator animator:
                     s.Append(" animator " + string.Join(",", animator.parameters.Select(p => $"{p.Key}={p.Value}")));
-                    if (animator.playedState != null) s.Append($" state {animator.playedState} layer {animator.playedLayer}");
+                    if (!string.IsNullOrEmpty(animator.playedState)) s.Append($" state {animator.playedState} layer {animator.playedLayer}");
                     break;
                 case LineRenderer line:
                     s.Append($" line {(line.enabled ? "on" : "off")}");

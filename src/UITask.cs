@@ -33,11 +33,14 @@ public class UITask : TaskAction
     }
 
     /// <summary>
-    /// The channel's complete event is not filtered by TaskData, so any completion finishes every
-    /// UITask that is subscribed.
+    /// Like save and skip, completion counts only for this task's own TaskData.
     /// </summary>
     private void UITasKCompleted(TaskData taskData)
     {
+        if (taskData != _taskData)
+        {
+            return;
+        }
         TaskActionCompleted();
         taskData.isTaskCompleted = true;
     }
