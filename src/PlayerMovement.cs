@@ -6,10 +6,9 @@ public class PlayerMovement : MonoBehaviour
     [SerializeField] private float speed = 10f;
     [SerializeField] private float jumpSpeed = 8f;
     /// <summary>
-    /// With a negative gravity the subtraction below pushes the player upward; use a positive value
-    /// to fall.
+    /// Positive, because the code below subtracts it each frame to pull the player down.
     /// </summary>
-    [SerializeField] private float gravity = -9.81f;
+    [SerializeField] private float gravity = 9.81f;
     private Vector3 moveDirection = Vector3.zero;
     private PlayerControls playerControls;
     private InputAction moveAction;
