@@ -28,7 +28,14 @@ public static class Host
         string line;
         while ((line = input.ReadLine()) != null)
         {
-            Execute(line);
+            try
+            {
+                Execute(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("Bad command: " + e.Message);
+            }
         }
     }
 
