@@ -148,8 +148,6 @@ namespace UnityEngine
             foreach (Component c in components.ToList())
                 if (c is MonoBehaviour mb && !c.destroyed) Engine.Call(mb, methodName, value == null ? new object[0] : new[] { value });
         }
-
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
     }
 
     public class Component : Object
@@ -229,11 +227,8 @@ namespace UnityEngine
         private Transform parentTransform;
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 position
         {

@@ -11,7 +11,6 @@ namespace UnityEngine
         public int pixelWidth = 800;
         public int pixelHeight = 600;
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main => Engine.objects.ToList()
             .Where(go => go.activeInHierarchy && go.CompareTag("MainCamera"))
