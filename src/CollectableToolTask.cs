@@ -68,14 +68,8 @@ public class CollectableToolTask : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Each task is unsubscribed after its first update, so a task that updates before it is
-    /// complete is not heard from again.
-    /// </summary>
     private void OnTaskUpdated(Task task)
     {
-        task.TaskUpdated -= OnTaskUpdated;
-
         if (IsAllPrerequisiteTasksCompleted())
         {
             // Everything is unsubscribed first so toolTasksCompleted cannot fire twice.

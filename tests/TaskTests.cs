@@ -153,7 +153,7 @@ public class TaskTests
     }
 
     [Fact]
-    public void AToolDroppedOnItsTargetOpensTheValveAndHidesTheToolbox()
+    public void AToolUnlockedAfterAWrongPickOpensTheValveWhenDroppedAndHidesTheToolbox()
     {
         Game.Run("Training", "click Option2", "click CheckButton", "frames 1");
         var gauge = Game.Find<DragItem>("Gauge");
@@ -170,7 +170,7 @@ public class TaskTests
         Assert.Equal(new Vector3(50, 0, 0), gauge.transform.localPosition);
 
         Game.Do(Briefing);
-        Game.Do("click RightObject", "frames 1", "drag Wrench 400 204");
+        Game.Do("click WrongObject", "frames 2", "click RightObject", "frames 2", "drag Wrench 400 204");
         Assert.Contains("animator Open=trigger", Game.Show("Valve"));
         Assert.Equal(new Vector3(-50, 0, 0), Game.Find<Transform>("Wrench").localPosition);
         Assert.False(Active("Toolbox"));
