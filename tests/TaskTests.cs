@@ -138,7 +138,7 @@ public class TaskTests
     [Fact]
     public void ToolsUnlockWhenTheirTasksAreComplete()
     {
-        Game.Run("Training", "drag Wrench 400 204");
+        Game.Run("Training", "click ToolsButton", "drag Wrench 400 204");
         Assert.Contains("sprite WrenchUnavailable", Game.Show("WrenchIcon"));
         Assert.DoesNotContain("Open", Game.Show("Valve"));
 
@@ -155,9 +155,9 @@ public class TaskTests
     [Fact]
     public void AToolUnlockedAfterAWrongPickOpensTheValveWhenDroppedAndHidesTheToolbox()
     {
-        Game.Run("Training", "click Option2", "click CheckButton", "frames 1");
+        Game.Run("Training", "click Option2", "click CheckButton", "click ToolsButton", "frames 1");
         var gauge = Game.Find<DragItem>("Gauge");
-        var toolbox = Game.Find<CanvasGroup>("Toolbox");
+        var toolbox = Game.Find<CanvasGroup>("ToolsPanel");
         gauge.OnBeginDrag(new PointerEventData { position = new Vector2(450, 60) });
         Assert.Equal(0.4f, toolbox.alpha);
         gauge.OnDrag(new PointerEventData { position = new Vector2(400, 204) });
@@ -173,17 +173,20 @@ public class TaskTests
         Game.Do("click WrongObject", "frames 2", "click RightObject", "frames 2", "drag Wrench 400 204");
         Assert.Contains("animator Open=trigger", Game.Show("Valve"));
         Assert.Equal(new Vector3(-50, 0, 0), Game.Find<Transform>("Wrench").localPosition);
-        Assert.False(Active("Toolbox"));
+        Assert.False(Active("ToolsPanel"));
+        Game.Do("key Escape", "click ToolsButton");
+        Assert.True(Active("ToolsPanel"));
     }
 
     [Fact]
     public void AToolThatKeepsTheToolboxOpenLeavesItShown()
     {
         Game.Run("Training", Briefing);
+        Game.Do("click ToolsButton");
         Game.Find<DragItem>("Wrench").onSucessKeepToolBoxEnable = true;
         Game.Do("click RightObject", "frames 1", "drag Wrench 400 204");
         Assert.Contains("animator Open=trigger", Game.Show("Valve"));
-        Assert.True(Active("Toolbox"));
+        Assert.True(Active("ToolsPanel"));
     }
 
     [Fact]

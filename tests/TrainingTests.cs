@@ -88,7 +88,7 @@ public class TrainingTests
     public void TheMapButtonGrowsAndShrinksTheMinimapSmoothly()
     {
         StartBriefed();
-        Game.Do("key Escape", "frames 20");
+        Game.Do("frames 20");
         Assert.Equal(new Vector2(200, 200), Size("MinimapPanel"));
 
         Game.Do("click MapButton", "frames 2");
@@ -96,9 +96,13 @@ public class TrainingTests
         Game.Do("frames 20");
         Assert.Equal(new Vector2(500, 500), Size("MinimapPanel"));
 
-        Game.Do("key Escape", "frames 2");
+        Game.Do("click MapButton", "frames 2");
         Assert.InRange(Size("MinimapPanel").x, 201f, 499f);
         Game.Do("frames 20");
+        Assert.Equal(new Vector2(200, 200), Size("MinimapPanel"));
+        Assert.False(Active("ToolsPanel"));
+
+        Game.Do("click MapButton", "key Escape", "frames 20");
         Assert.Equal(new Vector2(200, 200), Size("MinimapPanel"));
     }
 
@@ -125,19 +129,18 @@ public class TrainingTests
     public void TheToolbarKeepsOneButtonSelected()
     {
         StartBriefed();
-        Game.Do("key Escape");
-        Assert.False(Active("ToolsPanel") || Active("HelpPanel"));
-
-        Game.Do("click ToolsButton");
-        Assert.True(Active("ToolsPanel"));
-        Assert.False(Active("HelpPanel"));
-        Game.Do("click ToolsButton");
-        Assert.True(Active("ToolsPanel"));
-        Assert.False(Active("HelpPanel"));
-
-        Game.Do("click MapButton", "frames 20");
         Assert.False(Active("ToolsPanel"));
-        Assert.Equal(new Vector2(500, 500), Size("MinimapPanel"));
+        Assert.True(Active("HelpPanel"));
+
+        Game.Do("click ToolsButton");
+        Assert.True(Active("ToolsPanel"));
+        Assert.False(Active("HelpPanel"));
+        Game.Do("click ToolsButton");
+        Assert.True(Active("ToolsPanel"));
+        Assert.False(Active("HelpPanel"));
+
+        Game.Do("click MapButton");
+        Assert.False(Active("ToolsPanel"));
         Game.Do("click MapButton");
         Assert.True(Active("HelpPanel"));
 
