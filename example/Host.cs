@@ -5,6 +5,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -32,7 +33,7 @@ public static class Host
             {
                 Execute(line);
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is InvalidCastException)
             {
                 Console.WriteLine("Bad command: " + e.Message);
             }
@@ -55,13 +56,13 @@ public static class Host
         string command = words[0];
         string name = words.Length > 1 ? words[1] : "";
         GameObject target = Engine.SceneObjects.FirstOrDefault(go => go.name == name);
-        bool needsTarget = command == "click" || command == "enter" || command == "exit" || command == "drag" || command == "type" || command == "show";
+        bool needsTarget = command == "click" || command == "enter" || command == "exit" || command == "drag" || command == "type" || command == "show" || command == "set";
         if (needsTarget && target == null)
         {
             Console.WriteLine($"No object named '{name}' in scene {Engine.SceneName}");
             return;
         }
-        if (needsTarget && command != "show" && command != "type" && !target.activeInHierarchy)
+        if (needsTarget && command != "show" && command != "type" && command != "set" && !target.activeInHierarchy)
         {
             Console.WriteLine($"{name} is not active");
             return;
@@ -119,6 +120,16 @@ public static class Host
                 break;
             case "show":
                 Console.WriteLine(Describe(target));
+                break;
+            case "set":
+                // The Inspector's part: a serialized field takes the value, then the object hears OnValidate.
+                string text = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries)[3];
+                Component component = target.GetComponents<Component>().FirstOrDefault(c => Scenes.FindField(c.GetType(), words[2]) != null)
+                    ?? throw new ArgumentException($"{name} has no field {words[2]}");
+                FieldInfo field = Scenes.FindField(component.GetType(), words[2]);
+                field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, text)
+                    : Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
+                target.SendMessage("OnValidate");
                 break;
             default:
                 Console.WriteLine($"Unknown command '{command}'");

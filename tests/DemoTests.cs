@@ -113,11 +113,9 @@ public class DemoTests
     [Fact]
     public void SettingTheFloorShowsItsPlan()
     {
-        Game.Run("Demo");
-        var floors = Game.Find<FloorSelector>("FloorSelector");
-        floors.FloorEnum = FloorEnums.Third;
+        Game.Run("Demo", "set FloorSelector floorEnum Third");
         Assert.Contains("sprite ThirdFloorPlan", Game.Show("FloorImage"));
-        floors.FloorEnum = FloorEnums.First;
+        Game.Find<FloorSelector>("FloorSelector").FloorEnum = FloorEnums.First;
         Assert.Contains("sprite FirstFloorPlan", Game.Show("FloorImage"));
     }
 
