@@ -6,26 +6,24 @@ using Xunit;
 
 public class DemoTests
 {
-    private static bool Active(string name) => Game.Show(name).Contains(name + ": active");
-    private static string Text(string name) => Game.Find<TMP_Text>(name).text;
     private static Transform Get(string name) => Game.Find<Transform>(name);
 
     [Fact]
     public void TaskButtonsRunOneTimerAtATimeCountingDownToZero()
     {
         Game.Run("Demo", "click Task1Button", "frames 60");
-        Assert.True(Active("Close1"));
-        Assert.Equal("00:58", Text("Timer1Text"));
+        Assert.True(Game.Active("Close1"));
+        Assert.Equal("00:58", Game.Text("Timer1Text"));
         Image fill = Game.Find<Image>("Timer1Fill");
         Assert.InRange(fill.fillAmount, 0.97f, 0.99f);
 
         Game.Do("click Task2Button", "frames 60");
-        Assert.False(Active("Close1"));
-        Assert.True(Active("Close2"));
-        Assert.Equal("00:58", Text("Timer1Text"));
+        Assert.False(Game.Active("Close1"));
+        Assert.True(Game.Active("Close2"));
+        Assert.Equal("00:58", Game.Text("Timer1Text"));
         Game.Do("click Close2", "frames 60");
-        Assert.False(Active("Close2"));
-        Assert.Equal("01:58", Text("Timer2Text"));
+        Assert.False(Game.Active("Close2"));
+        Assert.Equal("01:58", Game.Text("Timer2Text"));
 
         Game.Do("click Task1Button", "frames 29 1");
         Assert.Equal(0.5f, fill.fillAmount, 0.03f);
@@ -34,28 +32,28 @@ public class DemoTests
         bool completed = false;
         timer.onTimerCompleted += () => completed = true;
         string log = Game.Do("frames 31 1");
-        Assert.Equal("00:00", Text("Timer1Text"));
+        Assert.Equal("00:00", Game.Text("Timer1Text"));
         Assert.Equal(Color.red.ToString(), fill.color.ToString());
         Assert.True(completed && timer.isTimerEnded && !timer.timerIsRunning);
         Assert.Contains("Timer Triggered", log);
 
         timer.StartTimer();
         Game.Do("frames 2 1");
-        Assert.Equal("00:59", Text("Timer1Text"));
+        Assert.Equal("00:59", Game.Text("Timer1Text"));
         timer.StopTimer();
         Game.Do("frames 5 1");
         timer.ResumeTimer();
         Game.Do("frames 1 1");
-        Assert.Equal("00:58", Text("Timer1Text"));
+        Assert.Equal("00:58", Game.Text("Timer1Text"));
 
-        Assert.Equal("01:12", Text("GlobalTimerText"));
+        Assert.Equal("01:12", Game.Text("GlobalTimerText"));
     }
 
     [Fact]
     public void SectionsExpandOneAtATimeAndQCountsItsQuestions()
     {
         Game.Run("Demo", "click Section1Button");
-        Assert.True(Active("Section1Expanded"));
+        Assert.True(Game.Active("Section1Expanded"));
         var timer1 = Game.Find<CountDownTimer>("Section1Timer");
         Assert.True(timer1.timerIsRunning);
 
@@ -63,19 +61,19 @@ public class DemoTests
         Game.Do("key Q", "frames 5");
         Assert.InRange(Game.Find<Image>("Section1Fill").fillAmount, 0.01f, 0.24f);
         Game.Do("frames 200");
-        Assert.Equal("25%", Text("Section1Percent"));
+        Assert.Equal("25%", Game.Text("Section1Percent"));
         Game.Do("key Q", "key Q", "key Q", "key Q", "key Q");
         Assert.Equal(4, bar.questionsCompleted);
         Assert.True(bar.IsSuccessfullyCompleted());
         bar.ResetProgress();
         Assert.Equal(0f, Game.Find<Image>("Section1Fill").fillAmount);
-        Assert.Equal("0%", Text("Section1Percent"));
+        Assert.Equal("0%", Game.Text("Section1Percent"));
         Assert.False(bar.IsSuccessfullyCompleted());
 
         Game.Do("click Section2Button");
-        Assert.False(Active("Section1Expanded"));
-        Assert.True(Active("Section1Collapsed"));
-        Assert.True(Active("Section2Expanded"));
+        Assert.False(Game.Active("Section1Expanded"));
+        Assert.True(Game.Active("Section1Collapsed"));
+        Assert.True(Game.Active("Section2Expanded"));
         Assert.False(timer1.timerIsRunning);
         Assert.True(Game.Find<CountDownTimer>("Section2Timer").timerIsRunning);
     }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,17 @@ public static class Game
     public static string Show(string name)
     {
         return Do("show " + name).Split('\n')[1];
+    }
+
+    /// <summary>Whether `show NAME` says the object is active.</summary>
+    public static bool Active(string name)
+    {
+        return Show(name).Contains(name + ": active");
+    }
+
+    public static string Text(string name)
+    {
+        return Find<TMP_Text>(name).text;
     }
 
     public static T Find<T>(string name)

@@ -10,27 +10,24 @@ using Xunit;
 
 public class TaskTests
 {
-    private static readonly string[] Briefing = { "click NextButton", "click NextButton", "click NextButton" };
-    private static bool Active(string name) => Game.Show(name).Contains(name + ": active");
     private static TaskData Data(string task) => Game.Find<Task>(task).taskData;
-    private static string Text(string name) => Game.Find<TMP_Text>(name).text;
 
     [Fact]
     public void SelectingTheRightObjectCompletesTheTaskAndHidesIt()
     {
         Game.Run("Training", "click RightObject");
-        Assert.True(Active("RightObject"));
+        Assert.True(Game.Active("RightObject"));
         Assert.False(Data("SelectionTask").isTaskCompleted);
 
-        Game.Do(Briefing);
+        Game.Do(TrainingTests.Briefing);
         Game.Do("click WrongObject");
         Assert.True(Game.Find<SelectableObject>("WrongObject").IsCompleted);
-        Assert.True(Active("WrongObject"));
+        Assert.True(Game.Active("WrongObject"));
         Assert.False(Data("SelectionTask").isTaskCompleted);
 
         Game.Do("click RightObject");
         Assert.True(Data("SelectionTask").isTaskCompleted);
-        Assert.False(Active("RightObject"));
+        Assert.False(Game.Active("RightObject"));
 
         var wrong = Game.Find<SelectableObject>("WrongObject");
         int selects = 0;
@@ -45,22 +42,22 @@ public class TaskTests
         Game.Run("Training", "click Option1", "click Option3");
         Assert.Contains("isOn False", Game.Show("Option1"));
         Assert.Contains("isOn True", Game.Show("Option3"));
-        Assert.Equal("Manifold gauge", Text("Option2Label"));
+        Assert.Equal("Manifold gauge", Game.Text("Option2Label"));
 
         Game.Do("click CheckButton");
-        Assert.Equal("Wrong answer!", Text("FeedbackText"));
+        Assert.Equal("Wrong answer!", Game.Text("FeedbackText"));
         Assert.Equal(1, ((QuestionAnswer)Data("QuestionTask")).noOfAttempts);
         Assert.False(Data("QuestionTask").isTaskCompleted);
 
         Game.Do("frames 110", "click Option2", "click CheckButton");
-        Assert.Equal("Correct answer!", Text("FeedbackText"));
+        Assert.Equal("Correct answer!", Game.Text("FeedbackText"));
         Assert.True(Data("QuestionTask").isTaskCompleted);
         Assert.Contains("interactable False", Game.Show("Option1"));
         Game.Do("frames 90");
-        Assert.True(Active("FeedbackPanel"));
+        Assert.True(Game.Active("FeedbackPanel"));
         Game.Do("frames 20");
-        Assert.False(Active("FeedbackPanel"));
-        Assert.False(Active("QuestionPanel"));
+        Assert.False(Game.Active("FeedbackPanel"));
+        Assert.False(Game.Active("QuestionPanel"));
     }
 
     [Fact]
@@ -72,47 +69,47 @@ public class TaskTests
         question.correctAnswers = new[] { false, true, true, false };
 
         Game.Do("click HintButton");
-        Assert.True(Active("HintPanel"));
+        Assert.True(Game.Active("HintPanel"));
         Game.Do("click CloseHintButton");
-        Assert.False(Active("HintPanel"));
+        Assert.False(Game.Active("HintPanel"));
 
         Game.Do("click Option2", "click CheckButton");
-        Assert.Equal("Wrong answer!", Text("FeedbackText"));
+        Assert.Equal("Wrong answer!", Game.Text("FeedbackText"));
         Game.Do("click Option3", "click Option4", "click CheckButton");
-        Assert.Equal("Wrong answer!", Text("FeedbackText"));
+        Assert.Equal("Wrong answer!", Game.Text("FeedbackText"));
         Game.Do("click Option4", "click CheckButton");
-        Assert.Equal("Correct answer!", Text("FeedbackText"));
+        Assert.Equal("Correct answer!", Game.Text("FeedbackText"));
     }
 
     [Fact]
     public void TwoClicksOnTheWallMeasureTheDistanceAndAThirdClears()
     {
         Game.Run("Training", "clickat 100 300", "clickat 280 300");
-        Assert.Equal("Distance: 3.00 m", Text("MeasureResult"));
+        Assert.Equal("Distance: 3.00 m", Game.Text("MeasureResult"));
         Assert.Contains("line on (-5.00, 1.60, 7.90) (-2.00, 1.60, 7.90)", Game.Show("Tape"));
         Assert.True(Game.Find<TapeMeasurement>("Tape").IsCompleted);
 
         Game.Do("clickat 100 300");
         Assert.Contains("line off (0.00, 0.00, 0.00) (0.00, 0.00, 0.00)", Game.Show("Tape"));
-        Assert.False(Active("MeasureResult"));
+        Assert.False(Game.Active("MeasureResult"));
     }
 
     [Fact]
     public void EachUITaskDisplayCompletesSavesAndSkipsOnlyItsOwnTask()
     {
         Game.Run("Training");
-        Assert.Equal("Check the filter, then press Done.", Text("Display2DText"));
-        Assert.Equal("Read the thermostat, then press Done.", Text("Display3DText"));
+        Assert.Equal("Check the filter, then press Done.", Game.Text("Display2DText"));
+        Assert.Equal("Read the thermostat, then press Done.", Game.Text("Display3DText"));
 
         Game.Do("click Save2DButton");
-        Assert.Equal("Saved", Text("Status2DText"));
-        Assert.Equal("", Text("Status3DText"));
+        Assert.Equal("Saved", Game.Text("Status2DText"));
+        Assert.Equal("", Game.Text("Status3DText"));
         Game.Do("click Skip3DButton");
-        Assert.Equal("Skipped", Text("Status3DText"));
-        Assert.Equal("Saved", Text("Status2DText"));
+        Assert.Equal("Skipped", Game.Text("Status3DText"));
+        Assert.Equal("Saved", Game.Text("Status2DText"));
 
         Game.Do("click Done2DButton");
-        Assert.Equal("Completed", Text("Status2DText"));
+        Assert.Equal("Completed", Game.Text("Status2DText"));
         Assert.True(Data("Display2DTask").isTaskCompleted);
         Assert.False(Data("Display3DTask").isTaskCompleted);
         Assert.False(Data("IntroTask").isTaskCompleted);
@@ -142,7 +139,7 @@ public class TaskTests
         Assert.Contains("sprite WrenchUnavailable", Game.Show("WrenchIcon"));
         Assert.DoesNotContain("Open", Game.Show("Valve"));
 
-        Game.Do(Briefing);
+        Game.Do(TrainingTests.Briefing);
         Assert.Contains("sprite WrenchUnavailable", Game.Show("WrenchIcon"));
         Game.Do("click RightObject", "frames 1");
         Assert.Contains("sprite WrenchAvailable", Game.Show("WrenchIcon"));
@@ -169,24 +166,24 @@ public class TaskTests
         Game.Do("frames 10");
         Assert.Equal(new Vector3(50, 0, 0), gauge.transform.localPosition);
 
-        Game.Do(Briefing);
+        Game.Do(TrainingTests.Briefing);
         Game.Do("click WrongObject", "frames 2", "click RightObject", "frames 2", "drag Wrench 400 204");
         Assert.Contains("animator Open=trigger", Game.Show("Valve"));
         Assert.Equal(new Vector3(-50, 0, 0), Game.Find<Transform>("Wrench").localPosition);
-        Assert.False(Active("ToolsPanel"));
+        Assert.False(Game.Active("ToolsPanel"));
         Game.Do("key Escape", "click ToolsButton");
-        Assert.True(Active("ToolsPanel"));
+        Assert.True(Game.Active("ToolsPanel"));
     }
 
     [Fact]
     public void AToolThatKeepsTheToolboxOpenLeavesItShown()
     {
-        Game.Run("Training", Briefing);
+        Game.Run("Training", TrainingTests.Briefing);
         Game.Do("click ToolsButton");
         Game.Find<DragItem>("Wrench").onSucessKeepToolBoxEnable = true;
         Game.Do("click RightObject", "frames 1", "drag Wrench 400 204");
         Assert.Contains("animator Open=trigger", Game.Show("Valve"));
-        Assert.True(Active("ToolsPanel"));
+        Assert.True(Game.Active("ToolsPanel"));
     }
 
     [Fact]

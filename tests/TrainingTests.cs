@@ -5,15 +5,15 @@ using Xunit;
 
 public class TrainingTests
 {
+    public static readonly string[] Briefing = { "click NextButton", "click NextButton", "click NextButton" };
     private static Transform Player => Game.Find<Transform>("Player");
     private static float Yaw(string name) => Game.Find<Transform>(name).localEulerAngles.y;
     private static float Pitch(string name) => Game.Find<Transform>(name).localEulerAngles.x;
-    private static bool Active(string name) => Game.Show(name).Contains(name + ": active");
     private static Vector2 Size(string name) => Game.Find<RectTransform>(name).sizeDelta;
 
     private static void StartBriefed()
     {
-        Game.Run("Training", "click NextButton", "click NextButton", "click NextButton");
+        Game.Run("Training", Briefing);
     }
 
     [Fact]
@@ -24,10 +24,10 @@ public class TrainingTests
         Assert.StartsWith("Welcome!", Game.Find<TMP_Text>("BriefingText").text);
 
         Game.Do("click NextButton");
-        Assert.False(Active("InfoBox1"));
-        Assert.True(Active("InfoBox2"));
+        Assert.False(Game.Active("InfoBox1"));
+        Assert.True(Game.Active("InfoBox2"));
         Game.Do("click NextButton", "click NextButton", "input <Gamepad>/leftStick 0 0");
-        Assert.False(Active("InfoBox3"));
+        Assert.False(Game.Active("InfoBox3"));
         Assert.True(Game.Find<HVAC.Task.Task>("IntroTask").taskData.isTaskCompleted);
 
         Game.Do("input <Gamepad>/leftStick 0 1", "frames 10");
@@ -72,16 +72,16 @@ public class TrainingTests
     {
         StartBriefed();
         Game.Do("input <Gamepad>/leftStick 0 1", "frames 130", "input <Gamepad>/leftStick 0 0");
-        Assert.True(Active("FirstFloorMap"));
-        Assert.False(Active("ExteriorMap"));
+        Assert.True(Game.Active("FirstFloorMap"));
+        Assert.False(Game.Active("ExteriorMap"));
 
         Game.Do("input <Gamepad>/leftStick 0 -1", "frames 130", "input <Gamepad>/leftStick 0 0");
-        Assert.True(Active("ExteriorMap"));
-        Assert.False(Active("FirstFloorMap"));
+        Assert.True(Game.Active("ExteriorMap"));
+        Assert.False(Game.Active("FirstFloorMap"));
 
         Game.Do("input <Gamepad>/leftStick 0 1", "frames 20", "input <Gamepad>/leftStick 0 -1", "frames 20");
-        Assert.True(Active("ExteriorMap"));
-        Assert.False(Active("FirstFloorMap"));
+        Assert.True(Game.Active("ExteriorMap"));
+        Assert.False(Game.Active("FirstFloorMap"));
     }
 
     [Fact]
@@ -100,7 +100,7 @@ public class TrainingTests
         Assert.InRange(Size("MinimapPanel").x, 201f, 499f);
         Game.Do("frames 20");
         Assert.Equal(new Vector2(200, 200), Size("MinimapPanel"));
-        Assert.False(Active("ToolsPanel"));
+        Assert.False(Game.Active("ToolsPanel"));
 
         Game.Do("click MapButton", "key Escape", "frames 20");
         Assert.Equal(new Vector2(200, 200), Size("MinimapPanel"));
@@ -129,23 +129,23 @@ public class TrainingTests
     public void TheToolbarKeepsOneButtonSelected()
     {
         StartBriefed();
-        Assert.False(Active("ToolsPanel"));
-        Assert.True(Active("HelpPanel"));
+        Assert.False(Game.Active("ToolsPanel"));
+        Assert.True(Game.Active("HelpPanel"));
 
         Game.Do("click ToolsButton");
-        Assert.True(Active("ToolsPanel"));
-        Assert.False(Active("HelpPanel"));
+        Assert.True(Game.Active("ToolsPanel"));
+        Assert.False(Game.Active("HelpPanel"));
         Game.Do("click ToolsButton");
-        Assert.True(Active("ToolsPanel"));
-        Assert.False(Active("HelpPanel"));
+        Assert.True(Game.Active("ToolsPanel"));
+        Assert.False(Game.Active("HelpPanel"));
 
         Game.Do("click MapButton");
-        Assert.False(Active("ToolsPanel"));
+        Assert.False(Game.Active("ToolsPanel"));
         Game.Do("click MapButton");
-        Assert.True(Active("HelpPanel"));
+        Assert.True(Game.Active("HelpPanel"));
 
         Game.Do("click HelpButton", "key Escape");
-        Assert.False(Active("ToolsPanel") || Active("HelpPanel"));
+        Assert.False(Game.Active("ToolsPanel") || Game.Active("HelpPanel"));
         Assert.Null(Game.Find<UIButtonManager>("Toolbar").currentButton);
     }
 
@@ -172,14 +172,14 @@ public class TrainingTests
     {
         StartBriefed();
         Game.Do("input <Gamepad>/leftStick 1 0", "frames 90");
-        Assert.True(Active("Warning"));
+        Assert.True(Game.Active("Warning"));
         Game.Do("frames 40", "input <Gamepad>/leftStick 0 0");
-        Assert.False(Active("Warning"));
+        Assert.False(Game.Active("Warning"));
 
         var visitor = new GameObject("Visitor").AddComponent<CharacterController>();
         visitor.transform.position = new Vector3(10, 0, 0);
         Game.Do("frames 2");
-        Assert.False(Active("Warning"));
+        Assert.False(Game.Active("Warning"));
     }
 
     [Fact]
@@ -187,8 +187,8 @@ public class TrainingTests
     {
         StartBriefed();
         Game.Do("enter Coin");
-        Assert.True(Active("CoinHighlight"));
+        Assert.True(Game.Active("CoinHighlight"));
         Game.Do("exit Coin");
-        Assert.False(Active("CoinHighlight"));
+        Assert.False(Game.Active("CoinHighlight"));
     }
 }
