@@ -66,7 +66,7 @@ public class UIButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
             return;
         }
         
-        if (manager.currentButton == null || !manager.toolbarArr.Exists(t => t.isSelected) || (button != null && !button.isRetractable))
+        if (manager.currentButton == null || !manager.toolbarArr.Exists(t => t != this && t.isSelected) || (button != null && !button.isRetractable))
             onOpen.Invoke(); // This button can be retracted, so it will be visible as long as no other button is selected, or trigger button is not retractable.
         else
             onClose.Invoke(); // This button can be retracted.

@@ -144,7 +144,9 @@ public class TrainingTests
         Game.Do("click MapButton");
         Assert.True(Game.Active("HelpPanel"));
 
-        Game.Do("click HelpButton", "key Escape");
+        Game.Do("click HelpButton");
+        Assert.True(Game.Active("HelpPanel"));
+        Game.Do("key Escape");
         Assert.False(Game.Active("ToolsPanel") || Game.Active("HelpPanel"));
         Assert.Null(Game.Find<UIButtonManager>("Toolbar").currentButton);
     }
