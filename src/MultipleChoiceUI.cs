@@ -182,9 +182,9 @@ public class MultipleChoiceUI : TaskAction
         else
         {
             feedbackText.text = "Wrong answer!";
-            // _taskData is set only when Initialize received a QuestionAnswer; otherwise it stays
-            // null here.
-            _taskData.noOfAttempts++;
+            // _taskData is set only when Initialize received a QuestionAnswer; otherwise there is
+            // nothing to count the attempt in.
+            if (_taskData != null) _taskData.noOfAttempts++;
         }
     }
     void DisbaleAfterRightAnswer()
@@ -212,7 +212,7 @@ public class MultipleChoiceUI : TaskAction
     }
     public override void TaskActionCompleted()
     {
-        _taskData.isTaskCompleted = true;
+        if (_taskData != null) _taskData.isTaskCompleted = true;
         IsCompleted = true;
 
     }

@@ -67,6 +67,8 @@ public class TaskTests
         var question = Game.Find<MultipleChoiceUI>("QuestionPanel");
         question.currentMode = MultipleChoiceUI.Mode.MultiSelect;
         question.correctAnswers = new[] { false, true, true, false };
+        // As if Initialize had never been called.
+        typeof(MultipleChoiceUI).GetField("_taskData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(question, null);
 
         Game.Do("click HintButton");
         Assert.True(Game.Active("HintPanel"));
@@ -79,6 +81,9 @@ public class TaskTests
         Assert.Equal("Wrong answer!", Game.Text("FeedbackText"));
         Game.Do("click Option4", "click CheckButton");
         Assert.Equal("Correct answer!", Game.Text("FeedbackText"));
+        Assert.True(question.IsCompleted);
+        Game.Do("frames 110");
+        Assert.False(Game.Active("QuestionPanel"));
     }
 
     [Fact]
