@@ -15,8 +15,8 @@ public class MouseMovement : MonoBehaviour
     private bool isMouseRightClicked;
 
     /// <summary>
-    /// Handlers are added in Start and never removed, so a destroyed instance stays attached to
-    /// shared actions.
+    /// Handlers are added in Start and removed in OnDestroy, so a destroyed instance does not stay
+    /// attached to shared actions.
     /// </summary>
     void Start()
     {
@@ -26,6 +26,14 @@ public class MouseMovement : MonoBehaviour
         mouseRightClickInput.action.performed += OnMouseRightClickDown;
         mouseRightClickInput.action.canceled += OnMouseRightClickUp;
         mouseRightClickInput.action.Enable();
+    }
+
+    void OnDestroy()
+    {
+        mouseLookInput.action.performed -= OnMouseLookInput;
+
+        mouseRightClickInput.action.performed -= OnMouseRightClickDown;
+        mouseRightClickInput.action.canceled -= OnMouseRightClickUp;
     }
 
     private void OnMouseRightClickDown(InputAction.CallbackContext context)

@@ -36,8 +36,7 @@ public class PlayerController : MonoBehaviour
     void Start()
     {
         controller = GetComponent<CharacterController>();
-        // Subscriptions are never removed, so handlers stay on the shared action assets after this
-        // object is destroyed.
+        // The actions are shared assets, so OnDestroy removes these handlers again.
         mouseLookInput.action.performed += OnMouseLookInput;
 
         mouseRightClickInput.action.performed += OnMouseRightClickDown;
@@ -45,6 +44,17 @@ public class PlayerController : MonoBehaviour
 
         sprintAction.action.performed += OnLeftShiftClickDown;
         sprintAction.action.canceled += OnLeftShiftClickUp;
+    }
+
+    void OnDestroy()
+    {
+        mouseLookInput.action.performed -= OnMouseLookInput;
+
+        mouseRightClickInput.action.performed -= OnMouseRightClickDown;
+        mouseRightClickInput.action.canceled -= OnMouseRightClickUp;
+
+        sprintAction.action.performed -= OnLeftShiftClickDown;
+        sprintAction.action.canceled -= OnLeftShiftClickUp;
     }
 
     private void OnMouseRightClickDown(InputAction.CallbackContext context)

@@ -145,5 +145,10 @@ public class DemoTests
         Assert.Equal(358f, Get("ObserverCamera").localEulerAngles.x, 0.01f);
         Game.Do("input <Mouse>/delta 0 -500");
         Assert.Equal(80f, Get("ObserverCamera").localEulerAngles.x, 0.01f);
+
+        Transform observer = Get("Observer");
+        Object.Destroy(observer.gameObject);
+        Game.Do("input <Mouse>/delta 10 0", "input <Mouse>/delta 0 0");
+        Assert.Equal(4f, observer.localEulerAngles.y, 0.01f);
     }
 }

@@ -65,6 +65,11 @@ public class TrainingTests
         Assert.Equal(80f, Pitch("MainCamera"), 2);
         Game.Do("input <Mouse>/rightButton 0", "input <Mouse>/delta 10 0");
         Assert.Equal(4f, Yaw("Player"), 2);
+
+        Transform player = Player;
+        Object.Destroy(player.gameObject);
+        Game.Do("input <Mouse>/rightButton 1", "input <Mouse>/delta 10 0", "input <Mouse>/delta 0 0");
+        Assert.Equal(4f, player.localEulerAngles.y, 2);
     }
 
     [Fact]
