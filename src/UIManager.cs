@@ -18,7 +18,7 @@ public class UIManager : UITaskDisplay
 
         if (currentIndex < infoBoxes.Length)
             infoBoxes[currentIndex].SetActive(true);
-        else
+        else if (currentIndex == infoBoxes.Length)
             Completed();
     }
 }
