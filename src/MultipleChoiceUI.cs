@@ -177,7 +177,7 @@ public class MultipleChoiceUI : TaskAction
             // On a correct answer the task is marked complete and the object is turned off after
             // two seconds.
             TaskActionCompleted();
-            Invoke("DisbaleAfterRightAnswer", 2.0f);
+            Invoke("DisableAfterRightAnswer", 2.0f);
         }
         else
         {
@@ -187,7 +187,7 @@ public class MultipleChoiceUI : TaskAction
             if (_taskData != null) _taskData.noOfAttempts++;
         }
     }
-    void DisbaleAfterRightAnswer()
+    void DisableAfterRightAnswer()
     {
         gameObject.SetActive(false);
     }

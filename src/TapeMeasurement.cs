@@ -14,7 +14,7 @@ public class TapeMeasurement : TaskAction
 
     private Vector3 startPoint;
     private Vector3 endPoint;
-    private bool firtstPointSet;
+    private bool firstPointSet;
     private bool secondPointSet;
     public TaskData _taskData;
 
@@ -62,16 +62,16 @@ public class TapeMeasurement : TaskAction
     {
         // Clicks are read from the legacy Input API, so the project must have legacy input
         // enabled.
-        if (Input.GetMouseButtonDown(0) && !firtstPointSet)
+        if (Input.GetMouseButtonDown(0) && !firstPointSet)
         {
             startPoint = GetMouseWorldPosition();
-            firtstPointSet = true;
+            firstPointSet = true;
             lineRenderer.enabled = true;
             lineRenderer.SetPosition(0, startPoint);
             // Returning stops the same click from also setting the second point.
             return;
         }
-        else if (Input.GetMouseButtonDown(0) && firtstPointSet && !secondPointSet)
+        else if (Input.GetMouseButtonDown(0) && firstPointSet && !secondPointSet)
         {
             endPoint = GetMouseWorldPosition();
             secondPointSet = true;
@@ -87,7 +87,7 @@ public class TapeMeasurement : TaskAction
 
             return;
         }
-        else if (Input.GetMouseButtonDown(0) && firtstPointSet && secondPointSet)
+        else if (Input.GetMouseButtonDown(0) && firstPointSet && secondPointSet)
         {
             // The reset leaves IsCompleted set, so a new measurement does not re-run completion.
             ResetMeasurement();
@@ -109,7 +109,7 @@ public class TapeMeasurement : TaskAction
 
     private void ResetMeasurement()
     {
-        firtstPointSet = false;
+        firstPointSet = false;
         secondPointSet = false;
         lineRenderer.enabled = false;
         result.gameObject.SetActive(false);

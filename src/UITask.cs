@@ -35,7 +35,7 @@ public class UITask : TaskAction
     /// <summary>
     /// Like save and skip, completion counts only for this task's own TaskData.
     /// </summary>
-    private void UITasKCompleted(TaskData taskData)
+    private void UITaskCompleted(TaskData taskData)
     {
         if (taskData != _taskData)
         {
@@ -86,7 +86,7 @@ public class UITask : TaskAction
     {
         taskEventChannel.OnTaskSaved += SavedTask;
 
-        taskEventChannel.OnTaskCompleted += UITasKCompleted;
+        taskEventChannel.OnTaskCompleted += UITaskCompleted;
 
         taskEventChannel.OnTaskSkipped += SkippedTask;
     }
@@ -99,7 +99,7 @@ public class UITask : TaskAction
         }
         taskEventChannel.OnTaskSaved -= SavedTask;
 
-        taskEventChannel.OnTaskCompleted -= UITasKCompleted;
+        taskEventChannel.OnTaskCompleted -= UITaskCompleted;
 
         taskEventChannel.OnTaskSkipped -= SkippedTask;
     }
