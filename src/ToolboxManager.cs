@@ -43,7 +43,7 @@ public class ToolboxManager : MonoBehaviour
             // triggers a recheck.
             if (item != null && item.taskData != null && !item.taskData.isTaskCompleted)
             {
-                item.toolTasksCompleted.AddListener(SubscribeCollectableTools);
+                item.toolTasksCompleted.AddListener(OnToolTasksCompleted);
             }
         }
 
@@ -65,7 +65,7 @@ public class ToolboxManager : MonoBehaviour
             // added does nothing.
             if (item != null && item.taskData != null)
             {
-                item.toolTasksCompleted.RemoveListener(SubscribeCollectableTools);
+                item.toolTasksCompleted.RemoveListener(OnToolTasksCompleted);
             }
         }
 
@@ -82,7 +82,7 @@ public class ToolboxManager : MonoBehaviour
     /// <summary>
     /// Any task completion rechecks every tool, not only the one that finished.
     /// </summary>
-    private void SubscribeCollectableTools()
+    private void OnToolTasksCompleted()
     {
         CheckToEnableTools();
     }
